@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using NextVisionControl;
 using Xunit;
 
@@ -112,6 +114,65 @@ namespace NextVisionControl.Tests
 			File.WriteAllText(m_sConfigPath,"<JoystickChannels><command_3>6</command_3><pelco_com>COM2</pel");
 			nv.RestoreConfiguration(m_sConfigFile);
 			Assert.Equal(6,nv.Joystick.m_iJoystickButtonsSelect[3]);
+		}
+
+		// Reads the recorded joystick until its end, which the joystick's loss marks; one line of state a report.
+		private List<string> ReadUntilDisconnected(NextVision nv)
+		{
+			List<string> aSeen=new List<string>();
+			ManualResetEvent disconnected=new ManualResetEvent(false);
+			nv.gotJoystickUpdate+=(sender,e)=>aSeen.Add(nv.Joystick.m_iJoystickRoll+" "+nv.Joystick.m_iJoystickPitch+" "+nv.Camera.ZoomInState+" "+nv.Camera.SetIrDayStatus+" "+nv.Camera.SetRecordStatus+" "+nv.Camera.TrackerEnabled+" "+nv.Camera.CameraMode);
+			nv.joystickDisconnected+=(sender,e)=>disconnected.Set();
+			nv.StartJoystickThread();
+			Assert.True(disconnected.WaitOne(10000));
+			nv.StopJoystickThread();
+			return aSeen;
+		}
+
+		[Fact]
+		public void UsbJoystickReportsReachTheCameraState()
+		{
+			WriteJoystick(0,"USB Stick",2,0,8192,2,1,-8192,1,0,1,1,0,0,1,2,1,1,2,0,1,6,1,1,10,1,1,10,0,1,10,1);
+			NextVision nv=new NextVision();
+			nv.Joystick.m_iJoystickButtonsSelect[0]=0;
+			nv.Joystick.m_iJoystickButtonsSelect[2]=2;
+			nv.Joystick.m_iJoystickButtonsSelect[6]=6;
+			nv.Joystick.m_iJoystickButtonsSelect[10]=10;
+			Assert.Equal("",nv.GetJoyName());
+			List<string> aSeen=ReadUntilDisconnected(nv);
+			string sRoll=NextVision.scaleJoystickInput(160,-1,32).ToString();
+			string sPitch=NextVision.scaleJoystickInput(96,-1,32).ToString();
+			Assert.Equal(new[]
+			{
+				sRoll+" 512 False False False False OBSERVATION",
+				sRoll+" "+sPitch+" False False False False OBSERVATION",
+				sRoll+" "+sPitch+" True False False False OBSERVATION",
+				sRoll+" "+sPitch+" False False False False OBSERVATION",
+				sRoll+" "+sPitch+" False True False False OBSERVATION",
+				sRoll+" "+sPitch+" False True False False OBSERVATION",
+				sRoll+" "+sPitch+" False True True False OBSERVATION",
+				sRoll+" "+sPitch+" False True True False STOW",
+				sRoll+" "+sPitch+" False True True False STOW",
+				sRoll+" "+sPitch+" False True True False PILOT",
+				"512 512 False True True False PILOT"
+			},aSeen.GetRange(0,11));
+			Assert.Equal("USB Stick",nv.GetJoyName());
+		}
+
+		[Fact]
+		public void XboxModeReadsItsOwnPadAndTrackerReturnsModeToObservation()
+		{
+			WriteJoystick(0,"USB Stick",1,10,1);
+			WriteJoystick(1,"Xbox Pad",1,10,1,1,10,0,1,9,1,1,9,0,1,10,1);
+			NextVision nv=new NextVision();
+			nv.Joystick.m_iJoystickButtonsSelect[9]=9;
+			nv.Joystick.m_iJoystickButtonsSelect[10]=10;
+			nv.InputMode=1;
+			nv.setXboxJoystickId(1);
+			List<string> aSeen=ReadUntilDisconnected(nv);
+			Assert.EndsWith("True STOW",aSeen[3]);
+			Assert.EndsWith("False OBSERVATION",aSeen[4]);
+			Assert.Equal("Xbox Pad",nv.GetJoyName());
 		}
 
 		[Fact]

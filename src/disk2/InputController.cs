@@ -190,6 +190,31 @@ namespace NextVisionControl
 			JoystickThreadRunning=false;
 		}
 
+		public void StartJoystickThread()
+		{
+			if(InputMode==1)
+			{
+				joystickControl=new JoystickControlApi.JoystickControlX();
+				setXboxJoystickId((uint)XboxJoystickId);
+			}
+			else
+			{
+				joystickControl=new JoystickControlApi.JoystickControlUSB();
+				setUsbJoystickId((uint)JoystickID);
+			}
+			joystickControl.JoystickInfo += new DeviceEventHandler(GetJoystickInfo);
+			JoystickThreadRunning=true;
+			m_oThread=new Thread(()=>
+			{
+				while(JoystickThreadRunning)
+				{
+					joystickControl.ReadInputPort();
+				}
+			});
+			m_oThread.IsBackground=true;
+			m_oThread.Start();
+		}
+
         [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.Demand, ControlThread = true)]
 		public void StopJoystickThread()
 		{
