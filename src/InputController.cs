@@ -259,18 +259,18 @@ namespace NextVisionControl
 				Joystick.m_iJoystickZoom = scaleJoystickInput((short)e.m_deviceInfo.m_axis[Joystick.m_iJoystickAxisZ], Joystick.m_iJoystickZoomReverse, Joystick.m_iSensitivity);
 
                 //Zoom in switch
-                if (Joystick.m_iJoystickButtonsSelect[0] < Joystick.m_iJoystickButtonsStatus.Length)
+                if (Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_IN] < Joystick.m_iJoystickButtonsStatus.Length)
 				{
-					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[0]]==1)
+					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_IN]]==1)
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[0]]==0)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_IN]]==0)
 						{
 							Camera.ZoomInState=true;
 						}
 					}
 					else
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[0]]==1)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_IN]]==1)
 						{
 							Camera.ZoomInState=false;
 						}
@@ -278,18 +278,18 @@ namespace NextVisionControl
 				}
 
 				//Zoom out switch
-				if(Joystick.m_iJoystickButtonsSelect[1] < Joystick.m_iJoystickButtonsStatus.Length)
+				if(Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_OUT] < Joystick.m_iJoystickButtonsStatus.Length)
 				{
-					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[1]]==1)
+					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_OUT]]==1)
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[1]]==0)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_OUT]]==0)
 						{
 							Camera.ZoomOutState=true;
 						}
 					}
 					else
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[1]]==1)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.ZOOM_OUT]]==1)
 						{
 							Camera.ZoomOutState=false;
 						}
@@ -297,22 +297,22 @@ namespace NextVisionControl
 				}
 
 				//Switch Day/IR mode
-                if (Joystick.m_iJoystickButtonsSelect[2] < Joystick.m_iJoystickButtonsStatus.Length)
+                if (Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.DAY_IR] < Joystick.m_iJoystickButtonsStatus.Length)
 				{
-					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[2]]==1)
+					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.DAY_IR]]==1)
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[2]]==0)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.DAY_IR]]==0)
 						{
 							Camera.SetIrDayStatus=!Camera.SetIrDayStatus;
 						}
 					}
 				}
 
-				if(Joystick.m_iJoystickButtonsSelect[4] < Joystick.m_iJoystickButtonsStatus.Length)
+				if(Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.BW_HOT_Switch] < Joystick.m_iJoystickButtonsStatus.Length)
 				{
-					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[4]]==1)
+					if(e.m_deviceInfo.m_aButtons[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.BW_HOT_Switch]]==1)
 					{
-						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[4]]==0)
+						if(Joystick.m_iJoystickButtonsStatus[Joystick.m_iJoystickButtonsSelect[(int)JoystickFunctionIndex.BW_HOT_Switch]]==0)
 						{
 							Camera.SetIrHotStatus=!Camera.SetIrHotStatus;
 						}
