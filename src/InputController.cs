@@ -246,8 +246,7 @@ namespace NextVisionControl
 			iCentered=(int)((iCentered+secondOrderEffect)*sensitivity/128.0);
 			if(iCentered>511) iCentered=511;
 			if(iCentered<-512) iCentered=-512;
-			var tmp = (UInt16)(iCentered + 512);
-			return tmp;
+			return (UInt16)(iCentered + 512);
 		}
 		private void GetJoystickInfo(object sender, JoystickControlEventArgs e, bool a_iStatus)
 		{
