@@ -453,17 +453,17 @@ namespace NextVisionControl
 									int iCommandId;
 									int.TryParse(reader.Name.Remove(0,reader.Name.IndexOf('_')+1),out iCommandId);
 									reader.Read();
-									int iBtnStatus;
-									int.TryParse(reader.Value,out iBtnStatus);
-									if(iBtnStatus>=Joystick.m_iJoystickButtonsStatus.Length)
+									int iBtnId;
+									int.TryParse(reader.Value,out iBtnId);
+									if(iBtnId>=Joystick.m_iJoystickButtonsStatus.Length)
 									{
-										iBtnStatus=Joystick.m_iJoystickButtonsStatus.Length-1;
+										iBtnId=Joystick.m_iJoystickButtonsStatus.Length-1;
 									}
-									if(iBtnStatus<0)
+									if(iBtnId<0)
 									{
-										iBtnStatus=0;
+										iBtnId=0;
 									}									
-									Joystick.m_iJoystickButtonsSelect[iCommandId]=iBtnStatus;
+									Joystick.m_iJoystickButtonsSelect[iCommandId]=iBtnId;
 								}
 								catch
 								{
